@@ -3,7 +3,6 @@ using Welrizo.Common.Reflection;
 using Welrizo.Common.Serialization;
 using Welrizo.Common.Utils;
 using IISCrypto.Common.Models;
-using IISCrypto.Common.Parser;
 using IISCrypto.Common.Properties;
 using IISCrypto.Common.Upgrade;
 using Microsoft.Win32;
