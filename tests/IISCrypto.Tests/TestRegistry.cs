@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.Diagnostics;
+using System.IO;
 using Xunit;
 
 // Every test here shares the test command's temporary registry, so they run one at a time.
@@ -57,6 +58,8 @@ namespace IISCrypto.Tests
                 RedirectStandardOutput = true
             };
             start.EnvironmentVariables["WINDOWS_VERSION"] = windowsVersion;
+            // The shutdown stand-in comes first even when the tests run without stubs/windows.
+            start.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(CliPath), "../../../../../stubs")) + ":" + start.EnvironmentVariables["PATH"];
             using (Process process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd();

@@ -97,6 +97,32 @@ namespace IISCrypto.Cli
         private void ViewAllSettings()
         {
             Log.Information("Viewing current settings");
+            ViewTemplateSettings();
+        }
+        private void ViewBuiltInTemplate(string templateName)
+        {
+            // "view" lists the built-in templates. A built-in CLI name shows the settings that
+            // applying it would leave, without writing them.
+            if (templateName == ViewTemplateList)
+            {
+                foreach (TemplateFileItemModel template in _manager.BuiltInTemplates)
+                {
+                    Log.Information("{CliName}: {TemplateName}", template.CliName, template.Name);
+                }
+                return;
+            }
+            TemplateFileItemModel builtInTemplate = _manager.BuiltInTemplates.SingleOrDefault(bit => bit.CliName == templateName);
+            if (builtInTemplate == null)
+            {
+                Log.Error("Built in template not found: {TemplateName}", templateName);
+                return;
+            }
+            Log.Information("Viewing built in template: {TemplateName}", builtInTemplate.Name);
+            _manager.LoadTemplateFromString(Resources.ResourceManager.GetString(builtInTemplate.ResourceName));
+            ViewTemplateSettings();
+        }
+        private void ViewTemplateSettings()
+        {
             ViewTemplateItems("Server protocol ", this._manager.CurrentTemplate.Schannel.ServerProtocolsEnabled);
             ViewTemplateItems("Client protocol ", this._manager.CurrentTemplate.Schannel.ClientProtocolsEnabled);
             ViewTemplateItems("Cipher ", this._manager.CurrentTemplate.Schannel.Ciphers);
@@ -130,6 +156,7 @@ namespace IISCrypto.Cli
         private const string EnabledValue = "Enabled";
         private const string DisabledValue = "Disabled";
         private const string NullValue = "<null>";
+        private const string ViewTemplateList = "view";
         public void Run(string[] args)
         {
             Console.WriteLine(string.Format(Properties.Resources.ConsoleHeader, Welrizo.Common.Reflection.CurrentAssembly.Product, Welrizo.Common.Reflection.CurrentAssembly.Version.Major, Welrizo.Common.Reflection.CurrentAssembly.Version.Minor, Welrizo.Common.Reflection.CurrentAssembly.InformationalVersion, Welrizo.Common.Reflection.CurrentAssembly.Company, Welrizo.Common.Reflection.CurrentAssembly.Copyright));
@@ -142,6 +169,7 @@ namespace IISCrypto.Cli
             }
 
             string templateName = null;
+            string viewTemplateName = null;
             string backupFileName = null;
             string logFileName = null;
             bool showHelp = false;
@@ -157,6 +185,7 @@ namespace IISCrypto.Cli
                 { "backup=", v => {backupFileName = v;} },
                 { "reboot", v => {reboot = true;} },
                 { "view", v => {viewSettings = true;} },
+                { "viewtemplate=", v => {viewTemplateName = v;} },
                 { "help|?", v => showHelp = true }
             };
             // Any exception from parsing or any action is logged and swallowed, so the finished
@@ -189,6 +218,10 @@ namespace IISCrypto.Cli
                 {
                     ViewAllSettings();
                 }
+                if (!String.IsNullOrWhiteSpace(viewTemplateName))
+                {
+                    ViewBuiltInTemplate(viewTemplateName);
+                }
                 // Backup runs before the template is applied, so the file holds the settings as
                 // they were before this run.
                 if (!String.IsNullOrWhiteSpace(backupFileName))
@@ -206,7 +239,7 @@ namespace IISCrypto.Cli
 
                 // Reboot alone or log/verbose alone count as no action and show the help screen,
                 // setting exit code 1; the reboot still happens first.
-                if (String.IsNullOrWhiteSpace(backupFileName) && String.IsNullOrWhiteSpace(templateName) && !viewSettings)
+                if (String.IsNullOrWhiteSpace(backupFileName) && String.IsNullOrWhiteSpace(templateName) && !viewSettings && String.IsNullOrWhiteSpace(viewTemplateName))
                 {
                     ShowHelp();
                 }
