@@ -29,7 +29,7 @@ namespace Welrizo.Common.Tests
                 try
                 {
                     WaitForPort(port);
-                    // The port is only used when credentials are given; the server offers no AUTH.
+                    // The server offers no AUTH, so the credentials go unused.
                     SendMailHelper.Send($"127.0.0.1:{port}", "user", "secret", "from@example.com", "Sender", "first@example.com; second@example.com",
                         "Hello {name}", "Dear {name}, your code is {code}.", false, new Dictionary<string, string> { { "{name}", "Ada" }, { "{code}", "42" } });
 
@@ -40,6 +40,10 @@ namespace Welrizo.Common.Tests
                     // The UTF-8 body is sent base64 encoded.
                     string body = message.Substring(message.IndexOf("\n\n") + 2).Trim();
                     Assert.Equal("Dear Ada, your code is 42.", Encoding.UTF8.GetString(Convert.FromBase64String(body)));
+
+                    // The port is used without credentials too.
+                    SendMailHelper.Send($"127.0.0.1:{port}", null, null, "from@example.com", "Sender", "third@example.com", "Relayed", "No login.", false, null);
+                    Assert.Equal(2, Directory.GetFiles(Path.Combine(mailbox, "new")).Length);
                 }
                 finally
                 {

@@ -52,6 +52,15 @@ namespace Welrizo.Common.Tests
         }
 
         [Fact]
+        public void EmailAddressesWithLongLabelsAreRecognised()
+        {
+            Assert.True("ada@example.com".IsEmailAddress());
+            Assert.True("ada.lovelace@mail.example.info".IsEmailAddress());
+            Assert.False("ada@example".IsEmailAddress());
+            Assert.False("ada@example.c".IsEmailAddress());
+        }
+
+        [Fact]
         public void EnumDescriptionAndIndexAreLookedUp()
         {
             Assert.Equal("Light red", Colour.Red.GetDescriptionAttribute(true));

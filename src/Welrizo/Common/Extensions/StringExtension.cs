@@ -116,7 +116,7 @@ namespace Welrizo.Common.Extensions
         /// <returns>True if the input value is formatted as an email address, false otherwise</returns>
         public static bool IsEmailAddress(this string input)
         {
-            return Regex.IsMatch(input, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            return Regex.IsMatch(input, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         }
 
         /// <summary>

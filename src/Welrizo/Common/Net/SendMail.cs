@@ -24,10 +24,9 @@ namespace Welrizo.Common.Net
 
         public SendMail(string host, int? port, string username, string password) : this(host)
         {
-            // Port and credentials apply only when both username and password are non-blank.
-            // Otherwise the port argument is also ignored.
-            if (string.IsNullOrWhiteSpace(username) || string.IsNullOrWhiteSpace(password)) return;
+            // Credentials apply only when both username and password are non-blank.
             if (port.HasValue) client.Port = port.Value;
+            if (string.IsNullOrWhiteSpace(username) || string.IsNullOrWhiteSpace(password)) return;
             client.UseDefaultCredentials = false;
             client.Credentials = new NetworkCredential(username, password);
         }

@@ -27,8 +27,6 @@ namespace Welrizo.Common.Net
             // A blank port part leaves the port null. A non-numeric port throws FormatException,
             // and an out-of-range one throws OverflowException.
             if (!string.IsNullOrWhiteSpace(portStr)) port = Convert.ToInt32(portStr);
-            // The port only takes effect when credentials are given, as the SendMail constructor
-            // skips it otherwise.
             Send(hostOnly, port, username, password, fromAddress, toAddresses, subject, body, isBodyHtml, attachments, replaceVariables);
         }
 

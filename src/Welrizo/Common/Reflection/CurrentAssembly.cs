@@ -108,7 +108,7 @@ namespace Welrizo.Common.Reflection
         {
             get
             {
-                return string.Format("{0} Build {1}{2}", ShortVersion, Version.Build, InformationalVersion);
+                return string.Format("{0} Build {1}", ShortVersion, Version.Build);
             }
         }
 

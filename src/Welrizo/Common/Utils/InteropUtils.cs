@@ -37,7 +37,7 @@ namespace Welrizo.Common.Utils
             int size = Marshal.SizeOf<T>(structure);
             IntPtr buffer = Marshal.AllocHGlobal(size);
             byte[] bytes = new byte[size];
-            Marshal.StructureToPtr(structure, buffer, true);
+            Marshal.StructureToPtr(structure, buffer, false);
             Marshal.Copy(buffer, bytes, 0, size);
             Marshal.FreeHGlobal(buffer);
             return bytes;

@@ -50,9 +50,8 @@ namespace Welrizo.Common.Win32
 
         public void Load()
         {
-            // The subkey is opened writable, so even reading needs write access. If the subkey is
-            // missing, Value keeps what it held.
-            using (RegistryKey rk = key.OpenSubKey(keyName, true))
+            // If the subkey is missing, Value keeps what it held.
+            using (RegistryKey rk = key.OpenSubKey(keyName))
             {
                 if (rk != null) value = rk.GetValue(valueName);
             }
