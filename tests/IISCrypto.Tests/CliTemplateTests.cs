@@ -96,7 +96,7 @@ namespace IISCrypto.Tests
             string newer = WriteTemplate("newer.ictpl", @"<iisCryptoTemplate version=""4""><header><name>Newer</name></header></iisCryptoTemplate>");
 
             var (exitCode, output) = RunCli($"--template={newer}");
-            Assert.Equal(0, exitCode);
+            Assert.Equal(1, exitCode);
             Assert.Contains("Error: This template was created with a newer version of IISCrypto.", output);
 
             output = RunCli($"--template={Path.Combine(folder, "missing.ictpl")}").Output;
@@ -107,6 +107,10 @@ namespace IISCrypto.Tests
             output = RunCli($"--verbose --template={Path.Combine(folder, "missing.ictpl")}").Output;
             Assert.Contains("System.IO.FileNotFoundException", output);
             Assert.Contains(" at ", output);
+
+            (exitCode, output) = RunCli("--template");
+            Assert.Equal(1, exitCode);
+            Assert.Contains("Error: Missing required value for option '--template'.", output);
 
             Assert.Equal(1, RunCli("--template=").ExitCode);
             Assert.Equal(1, GetValue(Tls10Server, "Enabled"));
@@ -188,7 +192,7 @@ namespace IISCrypto.Tests
             Assert.Null(GetValue(Tls10Server, "Enabled"));
 
             (exitCode, output) = RunCli("--viewtemplate=nope");
-            Assert.Equal(0, exitCode);
+            Assert.Equal(1, exitCode);
             Assert.Contains("Built in template not found: nope", output);
             Assert.DoesNotContain("Usage:", output);
         }

@@ -115,6 +115,7 @@ namespace IISCrypto.Cli
             if (builtInTemplate == null)
             {
                 Log.Error("Built in template not found: {TemplateName}", templateName);
+                Environment.ExitCode = 1;
                 return;
             }
             Log.Information("Viewing built in template: {TemplateName}", builtInTemplate.Name);
@@ -188,11 +189,18 @@ namespace IISCrypto.Cli
                 { "viewtemplate=", v => {viewTemplateName = v;} },
                 { "help|?", v => showHelp = true }
             };
-            // Any exception from parsing or any action is logged and swallowed, so the finished
-            // line and flush below always run.
+            // Any exception from parsing or any action is logged and sets exit code 1, so the
+            // finished line and flush below always run.
             try
             {
                 options.Parse(args);
+                // Help takes the place of every action, so none runs and the help screen below is
+                // shown.
+                if (showHelp)
+                {
+                    templateName = viewTemplateName = backupFileName = null;
+                    reboot = viewSettings = false;
+                }
 
                 // The file sink must be added before CreateLogger; adding it later would have no
                 // effect on Log.Logger.
@@ -246,6 +254,10 @@ namespace IISCrypto.Cli
             }
             catch (Exception ex)
             {
+                // A parsing failure comes before the logger is created, so the logger is created
+                // here to show it.
+                if (Log.Logger == Logger.None)
+                    Log.Logger = this._loggerConfiguration.CreateLogger();
                 string errorMessage = ex.Message;
                 // A template made by a newer version gets a friendlier message instead of the
                 // exception text.
@@ -260,6 +272,7 @@ namespace IISCrypto.Cli
                     Log.Error(ex, "");
                 else
                     Log.Error("Error: {ErrorMessage}", errorMessage);
+                Environment.ExitCode = 1;
             }
             Log.ForContext(FileOnlyProperty, null).Information(Welrizo.Common.Reflection.CurrentAssembly.ProductAndShortVersion + " finished");
             Log.CloseAndFlush();
