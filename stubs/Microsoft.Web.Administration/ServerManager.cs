@@ -8,7 +8,7 @@ using System.Xml.Linq;
 
 namespace Microsoft.Web.Administration
 {
-    public sealed class ServerManager
+    public sealed class ServerManager : IDisposable
     {
         public ServerManager()
         {
@@ -19,5 +19,10 @@ namespace Microsoft.Web.Administration
         }
 
         public IList<Site> Sites { get; }
+
+        // The file is read whole in the constructor, so nothing stays open to release.
+        public void Dispose()
+        {
+        }
     }
 }

@@ -9,9 +9,9 @@ namespace IISCrypto.Common
 {
     /// <summary>
     /// Reads IIS version and site bindings; every method returns an empty or zero result instead of
-    /// throwing when IIS is absent.
+    /// throwing when IIS is absent. Dispose it to release the server manager.
     /// </summary>
-    public class IISManager
+    public class IISManager : IDisposable
     {
         private const string IISRegistryKey = @"Software\Microsoft\InetStp";
         private const string MajorVersionName = "MajorVersion";
@@ -32,6 +32,10 @@ namespace IISCrypto.Common
             catch
             {
             }
+        }
+        public void Dispose()
+        {
+            this.serverManager?.Dispose();
         }
         /// <summary>
         /// Returns 0.0 when the InetStp key or its values are missing; the cast assumes the values
