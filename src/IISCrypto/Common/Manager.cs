@@ -166,7 +166,7 @@ namespace IISCrypto.Common
                 // Create new key
                 using (RegistryKey key = GetRegistryKey(registryItem.KeyType).CreateSubKey(registryItem.KeyName))
                 {
-                    key.SetValue(registryItem.ValueName, value, (RegistryValueKind) registryItem.ValueKind);
+                    key.SetValue(registryItem.ValueName, value, registryItem.ValueKind);
                     Log.Information("Writing registry key: {RegistryPath}, Key: {RegistryKey}, Value: {RegistryValue}", GetRegistryPath(registryItem.KeyType, registryItem.KeyName), registryItem.ValueName, value);
                 }
             }
