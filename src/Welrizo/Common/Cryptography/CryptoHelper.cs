@@ -132,13 +132,13 @@ namespace Welrizo.Common.Cryptography
             byte[] salt = GetRandomBytes(PasswordSaltLength);
             byte[] saltIV = GetRandomBytes(PasswordSaltLength);
 
-            byte[] encryptSalt, hmacSalt;
+            byte[] encryptKey, hmacKey;
             // Twice the key length is derived and split in half: the first half is the AES key and
             // the second the HMAC key, so they share no bytes. A 32-byte key gives 64 bytes, 32
             // each. key.Length must therefore be a valid AES key size.
-            ByteArrayUtils.TrySplitBytes(HKDF.GetDerivedBytes(salt, key, new byte[] { }, key.Length * 2), key.Length, out encryptSalt, out hmacSalt);
+            ByteArrayUtils.TrySplitBytes(HKDF.GetDerivedBytes(salt, key, new byte[] { }, key.Length * 2), key.Length, out encryptKey, out hmacKey);
 
-            byte[] encryptedBuffer = Encrypt(buffer, saltIV, encryptSalt);
+            byte[] encryptedBuffer = Encrypt(buffer, saltIV, encryptKey);
 
             // Fields before the MAC: 4-byte length, 16-byte salt, 16-byte IV, then the ciphertext.
             byte[] payload = ByteArrayUtils.CombineBytes(
@@ -149,7 +149,7 @@ namespace Welrizo.Common.Cryptography
 
             // The MAC covers every field, including the length and both salts, so a change to any
             // of them fails validation.
-            byte[] hmac = HashCryptography.ComputeHMACSHA256(payload, hmacSalt);
+            byte[] hmac = HashCryptography.ComputeHMACSHA256(payload, hmacKey);
 
             // The tag goes last, and the decoder treats every byte after the ciphertext as the
             // tag.
@@ -258,10 +258,10 @@ namespace Welrizo.Common.Cryptography
                     // Whatever follows the ciphertext is taken as the tag.
                     byte[] hmac = reader.ReadBytes((int)(stream.Length - stream.Position));
 
-                    byte[] encryptSalt, hmacSalt;
+                    byte[] encryptKey, hmacKey;
                     // This must match the derivation in EncryptToByteArrayThenMAC exactly, or the
                     // split keys differ and every frame fails.
-                    ByteArrayUtils.TrySplitBytes(HKDF.GetDerivedBytes(salt, key, new byte[] { }, key.Length * 2), key.Length, out encryptSalt, out hmacSalt);
+                    ByteArrayUtils.TrySplitBytes(HKDF.GetDerivedBytes(salt, key, new byte[] { }, key.Length * 2), key.Length, out encryptKey, out hmacKey);
 
                     // The length field is rebuilt from the ciphertext bytes actually read.
                     byte[] hmacPayload = ByteArrayUtils.CombineBytes(
@@ -272,12 +272,12 @@ namespace Welrizo.Common.Cryptography
 
                     // The MAC is checked before any decryption, so altered data throws
                     // CryptographicException without being decrypted.
-                    if (!ByteArrayUtils.BytesEqual(hmac, HashCryptography.ComputeHMACSHA256(hmacPayload, hmacSalt)))
+                    if (!ByteArrayUtils.BytesEqual(hmac, HashCryptography.ComputeHMACSHA256(hmacPayload, hmacKey)))
                     {
                         throw new CryptographicException("Invalid HMAC");
                     }
 
-                    return Decrypt(encryptedBuffer, saltIV, encryptSalt);
+                    return Decrypt(encryptedBuffer, saltIV, encryptKey);
                 }
             }
         }
@@ -352,8 +352,8 @@ namespace Welrizo.Common.Cryptography
             byte[] output = new byte[PasswordOutputLength];
             // These offsets mirror EncodePasswordToByteArray, and rounds must equal the value used
             // when encoding.
-            Buffer.BlockCopy(passwordField.ToArray(), 0, salt, 0, PasswordSaltLength);
-            Buffer.BlockCopy(passwordField.ToArray(), PasswordSaltLength, output, 0, PasswordOutputLength);
+            Buffer.BlockCopy(passwordField, 0, salt, 0, PasswordSaltLength);
+            Buffer.BlockCopy(passwordField, PasswordSaltLength, output, 0, PasswordOutputLength);
 
             // Only the 64 derived bytes are compared, and the padding is ignored.
             if (output.SequenceEqual(DeriveBytesCryptography.GeBytesSHA512(password, salt, rounds, PasswordOutputLength)))
